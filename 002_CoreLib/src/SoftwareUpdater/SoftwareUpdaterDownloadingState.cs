@@ -1,0 +1,43 @@
+using System.IO;
+
+namespace CoreLib.SoftwareUpdater
+{
+    public class SoftwareUpdaterDownloadingState : SoftwareUpdaterStateBase
+    {
+        internal SoftwareUpdaterDownloadingState(SoftwareUpdaterStateContext context)
+            : base(context)
+        {
+        }
+
+        protected override void StateThread()
+        {
+            ProgressBarValue = 0;
+            ProgressBarMax = 1;
+
+            _context.FileDownloader.DownloadFile("UpdateFiles.txt", Path.Combine("DownloadedVersion", "UpdateFiles.txt"));
+            ProgressBarValue = 1;
+
+            var filesToUpdate = UpdateFilesParser.ParseLines(File.ReadAllLines(Path.Combine("DownloadedVersion", "UpdateFiles.txt")));
+            ProgressBarValue = 0;
+            ProgressBarMax = filesToUpdate.Count;
+            foreach (UpdateFilesParser.FileRecord fileRecord in filesToUpdate)
+            {
+                if (!fileRecord.DownloadOnce || !File.Exists(Path.Combine(_context.VersionChecker.ExeDirectory, fileRecord.FileName)))
+                {
+                    _context.FileDownloader.DownloadFile(fileRecord.FileName, Path.Combine("DownloadedVersion", fileRecord.FileName));
+                    
+                }
+                ProgressBarValue += 1;
+            }
+            IsBusy = false;
+            if(_context.Options.InstallAutomatically)
+                ProceedCommand.Execute(null);
+        }
+
+        protected override void DoProceed()
+        { 
+            _context.StateContext.SetState(new SoftwareUpdaterInstallingState(_context));
+        }
+
+    }
+}
