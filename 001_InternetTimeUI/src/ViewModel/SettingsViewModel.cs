@@ -1,4 +1,3 @@
-using CoreLib.RelayCommand;
 using CoreLib.ViewModels;
 
 namespace InternetTime.UI.ViewModel

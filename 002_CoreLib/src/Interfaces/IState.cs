@@ -1,0 +1,9 @@
+namespace CoreLib.Interfaces
+{
+    /// <summary>
+    /// A state that an IStateContext can be set to.
+    /// </summary>
+    public interface IState
+    {
+    }
+}
