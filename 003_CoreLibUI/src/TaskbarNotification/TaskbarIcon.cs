@@ -1,7 +1,10 @@
+using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Forms;
+using System.Windows.Interop;
 
 namespace CoreLib.UI.TaskbarNotification
 {
@@ -26,7 +29,14 @@ namespace CoreLib.UI.TaskbarNotification
                 return;
             ContextMenu.Placement = PlacementMode.MousePoint;
             ContextMenu.IsOpen = true;
+            // The menu closes on a click elsewhere only while its window is in the foreground.
+            var source = PresentationSource.FromVisual(ContextMenu) as HwndSource;
+            if (source != null)
+                SetForegroundWindow(source.Handle);
         }
+
+        [DllImport("user32.dll")]
+        private static extern bool SetForegroundWindow(IntPtr hWnd);
 
         /// <summary>
         /// Shows a balloon tip. Safe to call from any thread.
