@@ -180,19 +180,26 @@ namespace InternetTime.Tests
 
         private void Serve()
         {
-            while (_server.IsListening)
+            try
             {
-                var context = _server.GetContext();
-                byte[] content;
-                if (_served.TryGetValue(context.Request.Url.AbsolutePath, out content))
-                    context.Response.OutputStream.Write(content, 0, content.Length);
-                else
-                    context.Response.StatusCode = 404;
-                context.Response.Close();
+                while (true)
+                {
+                    var context = _server.GetContext();
+                    byte[] content;
+                    if (_served.TryGetValue(context.Request.Url.AbsolutePath, out content))
+                        context.Response.OutputStream.Write(content, 0, content.Length);
+                    else
+                        context.Response.StatusCode = 404;
+                    context.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+                // The server was closed at the end of the test.
             }
         }
 
-        internal static void WaitFor(Func<bool> condition)
+        private static void WaitFor(Func<bool> condition)
         {
             for (var i = 0; i < 200 && !condition(); i++)
                 Thread.Sleep(50);
