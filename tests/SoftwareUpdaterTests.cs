@@ -164,6 +164,8 @@ namespace InternetTime.Tests
 
         private SoftwareUpdaterViewModel StartUpdater(string exeName, bool downloadAutomatically)
         {
+            // The check of an updater before deletes its download only after it has set its next state.
+            WaitFor(() => !File.Exists("DownloadedExeForVersion"));
             File.Copy(LocalExe, exeName);
             _served["/InternetTime/" + exeName.Replace("_Beta", "")] = _onlineExe;
             var versionChecker = new VersionChecker(Assembly.LoadFile(Path.Combine(_folder, exeName)));

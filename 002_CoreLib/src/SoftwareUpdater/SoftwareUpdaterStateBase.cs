@@ -20,11 +20,9 @@ namespace CoreLib.SoftwareUpdater
             _context = context;
             CancelCommand = new RelayCommand((o) => DoCancel());
             ProceedCommand = new RelayCommand((o) => DoProceed());
-
-            CreateAndStartThread();
         }
 
-        private void CreateAndStartThread()
+        internal void CreateAndStartThread()
         {
             _updateThread = new Thread(() =>
             {

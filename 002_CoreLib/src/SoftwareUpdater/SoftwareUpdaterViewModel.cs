@@ -105,6 +105,8 @@ namespace CoreLib.SoftwareUpdater
             {
                 _currentState = state as SoftwareUpdaterStateBase;
                 FirePropertyChanged("CurrentState");
+                // The state's thread starts once the state is current, so the next state it sets stays the last.
+                _currentState.CreateAndStartThread();
             }
         }
     }
