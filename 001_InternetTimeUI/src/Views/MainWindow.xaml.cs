@@ -22,6 +22,8 @@ namespace InternetTime.UI.Views
             // Hidden so that only the tray icon shows.
             Visibility = Visibility.Hidden;
             _loop = new CommunicationLoop();
+            // A window that is hidden before it is shown gets no Loaded event: the ports open here.
+            MainWindow_OnLoaded(this, null);
         }
         private void MainWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
