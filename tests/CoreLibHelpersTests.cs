@@ -42,6 +42,18 @@ namespace InternetTime.Tests
         }
 
         [Fact]
+        public async Task NetworkTimeGivesUpWhenNoAnswerComes()
+        {
+            using (var silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                var asking = Task.Run(() => NtpClient.GetNetworkTime((IPEndPoint) silent.Client.LocalEndPoint));
+
+                Assert.Same(asking, await Task.WhenAny(asking, Task.Delay(10000)));
+                await Assert.ThrowsAsync<SocketException>(() => asking);
+            }
+        }
+
+        [Fact]
         public void CountryNamesAreSortedDistinctRegionNames()
         {
             var names = CountryNames.Names;

@@ -106,6 +106,9 @@ namespace InternetTime.Tests
             var listener = new UnivessListener();
             Assert.True(listener.TryStartListen(_portA));
             listener.StopListen();
+            // A rescan keeps only the listeners it opens.
+            _loop.Start(new[] { _portA }, new InternetTimeClient());
+            Assert.True(ListenerPort().IsOpen);
         }
 
         private SerialPort ListenerPort()

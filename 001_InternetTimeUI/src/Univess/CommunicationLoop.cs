@@ -42,6 +42,7 @@ namespace InternetTime.UI.Univess
             {
                 univessListener.StopListen();
             }
+            _listeners.Clear();
         }
     }
 }

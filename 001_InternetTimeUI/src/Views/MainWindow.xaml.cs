@@ -35,8 +35,9 @@ namespace InternetTime.UI.Views
             {
                 AutoReset = true
             };
-            // System.Timers raises this on a thread-pool thread, not the UI thread.
-            _timer.Elapsed += (x, y) => RefreshPorts();
+            // System.Timers raises this on a thread-pool thread, so the rescan is handed to the UI
+            // thread, where the menu's rescan runs too.
+            _timer.Elapsed += (x, y) => Dispatcher.Invoke(RefreshPorts);
             _timer.Start();
         }
 

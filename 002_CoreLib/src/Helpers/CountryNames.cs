@@ -14,7 +14,16 @@ namespace CoreLib.Helpers
                 List<string> list = new List<string>();
                 foreach (CultureInfo ci in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
                 {
-                    RegionInfo ri = new RegionInfo(ci.Name);
+                    RegionInfo ri;
+                    try
+                    {
+                        ri = new RegionInfo(ci.Name);
+                    }
+                    catch (ArgumentException)
+                    {
+                        // A region such as 419 (Latin America) is no country and has no RegionInfo.
+                        continue;
+                    }
                     if (!list.Contains(ri.DisplayName))
                         list.Add(ri.DisplayName);
                 }

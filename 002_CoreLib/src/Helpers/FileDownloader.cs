@@ -31,8 +31,10 @@ namespace CoreLib.Helpers
 
             try
             {
-                var webClient = new WebClient();
-                webClient.DownloadFile(_remoteRootFolder + remoteFileName, destPath);
+                using (var webClient = new WebClient())
+                {
+                    webClient.DownloadFile(_remoteRootFolder + remoteFileName, destPath);
+                }
             }
             catch (WebException)
             {

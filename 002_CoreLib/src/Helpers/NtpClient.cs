@@ -20,7 +20,7 @@ namespace CoreLib.Helpers
         /// </summary>
         public static DateTime GetNetworkTime(string ntpServer)
         {
-            IPAddress[] addresses = Dns.GetHostEntry(ntpServer).AddressList;
+            IPAddress[] addresses = Dns.GetHostEntry(ntpServer).AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork).ToArray();
             if (addresses == null || addresses.Length == 0)
                 throw new ArgumentException("Could not resolve ip address from '" + ntpServer + "'.", "ntpServer");
 
@@ -41,17 +41,26 @@ namespace CoreLib.Helpers
 
             //Create a UDP socket and connect to the server using port 123 - NTP uses UDP
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            socket.Connect(ep);
+            try
+            {
+                socket.Connect(ep);
 
-            //Clear the remaining fields of the request
-            for (int i = 1; i < 48; i++)
-                ntpData[i] = 0;
+                //Clear the remaining fields of the request
+                for (int i = 1; i < 48; i++)
+                    ntpData[i] = 0;
 
-            //Send the NTP packet to the server
-            socket.Send(ntpData);
+                //Send the NTP packet to the server
+                socket.Send(ntpData);
 
-            //Wait to receive the reply
-            socket.Receive(ntpData);
+                //Wait up to 3 seconds to receive the reply
+                socket.ReceiveTimeout = 3000;
+                socket.Receive(ntpData);
+            }
+            finally
+            {
+                //Terminate socket connection
+                socket.Close();
+            }
 
             //Offset to get to the "Transmit Timestamp" field (time at which the reply 
             //departed the server for the client, in 64-bit timestamp format."
@@ -72,9 +81,6 @@ namespace CoreLib.Helpers
             //2. Convert the seconds fraction to milliseconds
             //3. 2^32 = 4294967296
             ulong milliseconds = (intPart * 1000 + (fractPart * 1000) / 0x100000000L);
-
-            //Terminate socket connection
-            socket.Close();
 
             TimeSpan timeSpan = TimeSpan.FromTicks((long)milliseconds * TimeSpan.TicksPerMillisecond);
             DateTime dateTime = new DateTime(1900, 1, 1);
