@@ -15,14 +15,14 @@ namespace CoreLib.SoftwareUpdater
             {
                 ProgressBarValue = 0;
                 ProgressBarMax = 1;
-                _context.FileDownloader.DownloadFile(VersionChecker.RemoveBetaFromExe(_context.VersionChecker.ExeFileName), "DownloadedExeForVersion");
-                OnlineVersion = VersionChecker.GetVersionOfFile("DownloadedExeForVersion").ToString();
+                _context.FileDownloader.DownloadFile(VersionChecker.RemoveBetaFromExe(_context.VersionChecker.ExeFileName), Defines.DownloadedExeForVersion);
+                OnlineVersion = VersionChecker.GetVersionOfFile(Defines.DownloadedExeForVersion).ToString();
                 LocalVersion = _context.VersionChecker.GetCurrentVersion().ToString();
                 ProgressBarValue = 1;
                 IsBusy = false;
                 FirePropertyChanged("");
 
-                if (VersionChecker.NeedToUpgrade(_context.VersionChecker.GetCurrentVersion(), VersionChecker.GetVersionOfFile("DownloadedExeForVersion")))
+                if (VersionChecker.NeedToUpgrade(_context.VersionChecker.GetCurrentVersion(), VersionChecker.GetVersionOfFile(Defines.DownloadedExeForVersion)))
                 {
                     if (_context.Options.DownloadAutomatically)
                         ProceedCommand.Execute(null);
@@ -30,7 +30,7 @@ namespace CoreLib.SoftwareUpdater
                 else
                     _context.StateContext.SetState(null);
 
-                File.Delete(Path.Combine(_context.VersionChecker.ExeDirectory, "DownloadedExeForVersion"));
+                File.Delete(Path.Combine(_context.VersionChecker.ExeDirectory, Defines.DownloadedExeForVersion));
 
             }
             else

@@ -14,17 +14,17 @@ namespace CoreLib.SoftwareUpdater
             ProgressBarValue = 0;
             ProgressBarMax = 1;
 
-            _context.FileDownloader.DownloadFile("UpdateFiles.txt", Path.Combine("DownloadedVersion", "UpdateFiles.txt"));
+            _context.FileDownloader.DownloadFile(Defines.UpdateFiles, Path.Combine(Defines.DownloadedVersion, Defines.UpdateFiles));
             ProgressBarValue = 1;
 
-            var filesToUpdate = UpdateFilesParser.ParseLines(File.ReadAllLines(Path.Combine("DownloadedVersion", "UpdateFiles.txt")));
+            var filesToUpdate = UpdateFilesParser.ParseLines(File.ReadAllLines(Path.Combine(Defines.DownloadedVersion, Defines.UpdateFiles)));
             ProgressBarValue = 0;
             ProgressBarMax = filesToUpdate.Count;
             foreach (UpdateFilesParser.FileRecord fileRecord in filesToUpdate)
             {
                 if (!fileRecord.DownloadOnce || !File.Exists(Path.Combine(_context.VersionChecker.ExeDirectory, fileRecord.FileName)))
                 {
-                    _context.FileDownloader.DownloadFile(fileRecord.FileName, Path.Combine("DownloadedVersion", fileRecord.FileName));
+                    _context.FileDownloader.DownloadFile(fileRecord.FileName, Path.Combine(Defines.DownloadedVersion, fileRecord.FileName));
                     
                 }
                 ProgressBarValue += 1;

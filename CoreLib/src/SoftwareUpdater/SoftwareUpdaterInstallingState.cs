@@ -13,7 +13,7 @@ namespace CoreLib.SoftwareUpdater
         {
             ProgressBarValue = 0;
 
-            var filesToCopy = UpdateFilesParser.ParseLines(File.ReadAllLines(Path.Combine("DownloadedVersion", "UpdateFiles.txt")));
+            var filesToCopy = UpdateFilesParser.ParseLines(File.ReadAllLines(Path.Combine(Defines.DownloadedVersion, Defines.UpdateFiles)));
             ProgressBarMax = filesToCopy.Count * 2;
             foreach (UpdateFilesParser.FileRecord fileRecord in filesToCopy)
             {
@@ -23,8 +23,8 @@ namespace CoreLib.SoftwareUpdater
                     VersionChecker.RemoveBetaFromExe(_context.VersionChecker.ExeFileName).ToLower() == fileRecord.FileName.ToLower())
                     fileName = VersionChecker.MakeBetaExe(fileName);
 
-                string sourceFile = Path.Combine("DownloadedVersion", fileRecord.FileName);
-                string destBackupFile = Path.Combine("BackupVersions",  _context.VersionChecker.GetCurrentVersion().ToString(), fileRecord.FileName);
+                string sourceFile = Path.Combine(Defines.DownloadedVersion, fileRecord.FileName);
+                string destBackupFile = Path.Combine(Defines.BackupFolder,  _context.VersionChecker.GetCurrentVersion().ToString(), fileRecord.FileName);
 
                 if (!fileRecord.DownloadOnce || !File.Exists(Path.Combine(_context.VersionChecker.ExeDirectory, fileName)))
                 {

@@ -16,7 +16,7 @@ namespace InternetTime.UI.Views
                 Process.GetCurrentProcess().Kill();
             }
             
-            CoreLib.UI.App.ApplicationHelper.Application_Startup(InternetTime.UI.Properties.Settings.Default, this,"InternetTime");
+            CoreLib.UI.App.ApplicationHelper.Application_Startup(InternetTime.UI.Properties.Settings.Default, this, CoreLib.SoftwareUpdater.Defines.InternetTime);
         }
     }
 }
