@@ -32,8 +32,7 @@ namespace CoreLib.Helpers
 
             if (arguments.Length == 2)
             {
-                string path = arguments[1];
-                return path;
+                return arguments[1];
             }
 
             return "";

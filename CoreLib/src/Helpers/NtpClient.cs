@@ -86,9 +86,7 @@ namespace CoreLib.Helpers
             DateTime dateTime = new DateTime(1900, 1, 1);
             dateTime += timeSpan;
             TimeSpan offsetAmount = TimeZone.CurrentTimeZone.GetUtcOffset(dateTime);
-            DateTime networkDateTime = (dateTime + offsetAmount);
-
-            return networkDateTime;
+            return dateTime + offsetAmount;
         }
     }
 }

@@ -26,8 +26,7 @@ namespace CoreLib.SoftwareUpdater
 
             // Create the initial state.
             var versionChecker = new VersionChecker();
-            bool isBeta = versionChecker.IsBeta;
-            string url = isBeta ? Defines.BetaSite : Defines.OnlineSite;
+            string url = versionChecker.IsBeta ? Defines.BetaSite : Defines.OnlineSite;
 
             this.SetState(new SoftwareUpdaterCheckVersionState(new SoftwareUpdaterStateContext()
             {

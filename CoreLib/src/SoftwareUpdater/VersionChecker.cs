@@ -25,8 +25,7 @@ namespace CoreLib.SoftwareUpdater
 
         internal static Version GetVersionOfFile(string fileName)
         {
-            AssemblyName onlineVersion = AssemblyName.GetAssemblyName(fileName);
-            return onlineVersion.Version;
+            return AssemblyName.GetAssemblyName(fileName).Version;
         }
 
         internal string ExeFileName

@@ -17,7 +17,7 @@ namespace InternetTime.UI.Univess
             {
                 var info = new string(Encoding.Default.GetChars(data));
 
-                var timezoneOffsetHours = Convert.ToDouble(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours);
+                var timezoneOffsetHours = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours;
                 response = webservice.GetInfoRecord(info + "|" + timezoneOffsetHours.ToString(CultureInfo.InvariantCulture));
             }
             catch (Exception)

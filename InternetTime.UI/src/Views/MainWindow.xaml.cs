@@ -74,7 +74,7 @@ namespace InternetTime.UI.Views
             {
                 // Uses the same request format as the serial path, with "TestModus" in place of
                 // device data, so the service can be checked without a device.
-                var timezoneOffsetHours = Convert.ToDouble(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours);
+                var timezoneOffsetHours = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours;
                 var webservice = new InternetTimeClient();
                 var response = webservice.GetInfoRecord("TestModus|" + timezoneOffsetHours.ToString(CultureInfo.InvariantCulture));
                 MessageBox.Show(new string(Encoding.Default.GetChars(response)));
