@@ -53,9 +53,9 @@ namespace InternetTime.Tests
             Directory.Delete(Path.GetDirectoryName(_folder), true);
         }
 
-        void IProcessHelper.Reboot(string processName)
+        void IProcessHelper.Reboot(string exePath)
         {
-            _reboots.Add(processName);
+            _reboots.Add(exePath);
         }
 
         [Fact]

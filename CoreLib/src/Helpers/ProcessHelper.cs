@@ -7,9 +7,9 @@ namespace CoreLib.Helpers
     {
         #region IProcessHelper Members
 
-        public void Reboot(string processName)
+        public void Reboot(string exePath)
         {
-            Process.Start(processName);
+            Process.Start(exePath);
             Process.GetCurrentProcess().Kill();
         }
 

@@ -6,10 +6,10 @@ namespace CoreLib.Interfaces
     public interface IFileDownloader
     {
         /// <summary>
-        /// Downloads a file from the url and stores it in the specified file.
+        /// Downloads a file from the remote folder and stores it in the specified file.
         /// </summary>
-        /// <param name="url">The url to download from.</param>
+        /// <param name="remoteFileName">The name of the file in the remote folder.</param>
         /// <param name="localFileName">Path and name of the file to store the result in.</param>
-        void DownloadFile(string url, string localFileName);
+        void DownloadFile(string remoteFileName, string localFileName);
     }
 }
