@@ -65,7 +65,6 @@ namespace InternetTime.UI.Views
         {
             // This menu item only triggers a port rescan.
             RefreshPorts();
-            return;
         }
 
         private void Test_OnClick(object sender, RoutedEventArgs e)
